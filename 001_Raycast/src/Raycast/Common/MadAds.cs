@@ -1,0 +1,36 @@
+using System;
+using UnityEngine.Advertisements;
+using UnityEngine;
+
+[Serializable]
+public class MadAds 
+{
+	private System.Object adverting;
+	
+	public MadAds()
+	{
+		// setting up the ads
+		if(Advertisement.isSupported)
+		{
+			Advertisement.allowPrecache = true;
+			Advertisement.Initialize("YOUR_GAME_ID", false);
+		}
+		adverting = false;
+	}
+	
+	public virtual void ShowAds()
+	{
+		if(Advertisement.isReady() && !(Boolean)adverting)
+		{
+			ShowOptions opts = new ShowOptions();
+	
+			Advertisement.Show(null, opts);
+			Time.timeScale = 1.0f;
+		}
+	}
+	
+	private void FinishedShowingAds()
+	{
+		adverting = true;
+	}
+}
