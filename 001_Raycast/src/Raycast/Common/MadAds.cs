@@ -23,6 +23,7 @@ public class MadAds
 		if(Advertisement.isReady() && !(Boolean)adverting)
 		{
 			ShowOptions opts = new ShowOptions();
+			opts.resultCallback = result => FinishedShowingAds();
 	
 			Advertisement.Show(null, opts);
 			Time.timeScale = 1.0f;

@@ -52,8 +52,8 @@ public class DaltazoAIController : MonoBehaviour
 		anim = (Animator)gameObject.GetComponent(typeof(Animator));
 		cam = GameObject.FindGameObjectWithTag("MainCamera");
 		
-		leftBorderPrefab = GameObject.Find("RightBorder");
-		rightBorderPrefab = GameObject.Find("LeftBorder");
+		leftBorderPrefab = GameObject.Find("LeftBorder");
+		rightBorderPrefab = GameObject.Find("RightBorder");
 		
 		currLevel = (LevelGenerator)GameObject.Find("LevelGenerator").GetComponent(typeof(LevelGenerator));
 		speedMultiplicator = currLevel.GetCurrentLevel();

@@ -41,7 +41,10 @@ using UnityEngine;
 		if (Input.GetKeyDown(KeyCode.Backspace) || Input.GetKey(KeyCode.Escape)){
 			Application.Quit();
 		}
-		MobileControls();
+		if(Application.isMobilePlatform)
+			MobileControls();
+		else
+			PC_Controls();
 	}
 	
 	public virtual void MobileControls (){

@@ -347,6 +347,7 @@ public enum TutorialState{
 	public virtual void ShowWin (){
 		winPopUp.SetBool("Win",true);
 		SetScore();
+		SetLevel();
 	}
 	public virtual void ShowLose (){
 		losePopUp.SetBool("Lose",true);
@@ -378,6 +379,7 @@ public enum TutorialState{
 	}
 	
 	public virtual void SetLevel (){
+		winPopUpLevel.text = "LEVEL " + currLevel.level;
 	}
 	
 	public virtual void Retry (){

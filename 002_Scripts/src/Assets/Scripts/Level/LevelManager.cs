@@ -68,6 +68,7 @@ using UnityEngine.UI;
 		if( levelPage == 1 ) {
 			fader.gameEnded = true;
 			Application.LoadLevelAsync("MainScene");
+			return;
 		}
 		levelPage -= 1;
 		UpdateView();
