@@ -233,20 +233,7 @@ public class GameTests
 		var corner = Camera.main.WorldToViewportPoint(Play.CrossHair.transform.position);
 		Assert.Equal(0.95f, corner.x, 3);
 		Assert.Equal(0.05f, corner.y, 3);
-
-		Play.CrossHair.transform.position = Play.Daltazos[0].transform.position;
-		host.Command("tap");
-		Assert.Single(Play.Daltazos);
-
-		host.Command("gyro 5 0");
-		host.Command("frames 30");
-		host.Command("gyro 0 0");
-		for (int miss = 1; miss <= 3; miss++)
-			host.Command("tap");
-		Assert.Equal(GameState.PLAYING, Play.Get<GameManager>("GameManager").gameState);
-		host.Command("tap");
-		host.Command("frames 3");
-		Assert.True(Play.Shows("PopupLose", "Lose"));
+		Play.ShootThenMiss(host, "tap", Play.CrossHair.transform.position, 3);
 	}
 
 	[Fact]
@@ -260,19 +247,7 @@ public class GameTests
 		host.Command("frames 60");
 		host.Command("axis 0 0");
 		Assert.Equal(0.05f, Camera.main.WorldToViewportPoint(Play.CrossHair.transform.position).y, 3);
-		var bottom = Play.CrossHair.transform.position;
-
-		Play.CrossHair.transform.position = Play.Daltazos[0].transform.position;
-		host.Command("mouse");
-		Assert.Single(Play.Daltazos);
-
-		Play.CrossHair.transform.position = bottom;
-		for (int miss = 1; miss <= 4; miss++)
-			host.Command("mouse");
-		Assert.Equal(GameState.PLAYING, Play.Get<GameManager>("GameManager").gameState);
-		host.Command("mouse");
-		host.Command("frames 3");
-		Assert.True(Play.Shows("PopupLose", "Lose"));
+		Play.ShootThenMiss(host, "mouse", Play.CrossHair.transform.position, 4);
 	}
 
 	[Fact]

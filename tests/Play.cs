@@ -56,6 +56,23 @@ public static class Play
 		host.Command("frames 3");
 	}
 
+	// one shot over a daltazo kills it; from `away`, the misses allowed (a hit having reset the count)
+	// keep the round going, and one more loses it
+	public static void ShootThenMiss(Host host, string shot, Vector3 away, int missesAllowed)
+	{
+		CrossHair.transform.position = Daltazos[0].transform.position;
+		host.Command(shot);
+		Assert.Single(Daltazos);
+
+		CrossHair.transform.position = away;
+		for (int miss = 1; miss <= missesAllowed; miss++)
+			host.Command(shot);
+		Assert.Equal(GameState.PLAYING, Get<GameManager>("GameManager").gameState);
+		host.Command(shot);
+		host.Command("frames 3");
+		Assert.True(Shows("PopupLose", "Lose"));
+	}
+
 	// what the game prints meanwhile
 	public static string Output(Action action)
 	{
