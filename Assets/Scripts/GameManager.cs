@@ -61,7 +61,7 @@ public enum TutorialState{
 	
 	private ScreenFader fader;
 	
-	private float timely;
+	private float tutorialCountTimer;
 	
 
 	public virtual void Start (){
@@ -163,10 +163,10 @@ public enum TutorialState{
 			
 				var rndIndex = Random.Range(0,3);
 	
-				GameObject f = Instantiate(daltazoPrefab, spawnPoints[i,rndIndex].transform.position, Quaternion.identity) as GameObject;
-				f.SetActive(true);
-				f.transform.parent = targetSystem.transform;
-				f.transform.SetAsFirstSibling();
+				GameObject daltazo = Instantiate(daltazoPrefab, spawnPoints[i,rndIndex].transform.position, Quaternion.identity) as GameObject;
+				daltazo.SetActive(true);
+				daltazo.transform.parent = targetSystem.transform;
+				daltazo.transform.SetAsFirstSibling();
 			}
 		}
 	}
@@ -177,7 +177,7 @@ public enum TutorialState{
 		
 			case TutorialState.TUT1:
 				((tutorials[1].GetComponent(typeof(Animator)) as Animator)).SetBool("tut",true);
-				if(Timer1(2.5f)){
+				if(TutorialTimer(2.5f)){
 					tutorialState = TutorialState.hTUT1;
 				}
 				break;
@@ -187,14 +187,14 @@ public enum TutorialState{
 				var temp1 = tutorials[1].transform.position;
 				temp1.x = x1;
 				tutorials[1].transform.position = temp1;
-				if(Timer1(2.0f)){
+				if(TutorialTimer(2.0f)){
 					tutorialState = TutorialState.TUT2;
 				}
 				break;
 				
 			case TutorialState.TUT2:
 				((tutorials[2].GetComponent(typeof(Animator)) as Animator)).SetBool("tut",true);
-				if(Timer1(2.5f)){
+				if(TutorialTimer(2.5f)){
 					tutorialState = TutorialState.hTUT2;
 				}
 				break;
@@ -204,14 +204,14 @@ public enum TutorialState{
 				var temp2 = tutorials[2].transform.position;
 				temp2.x = x2;
 				tutorials[2].transform.position = temp2;
-				if(Timer1(2.0f)){
+				if(TutorialTimer(2.0f)){
 					tutorialState = TutorialState.TUT3;
 				}
 				break;
 				
 			case TutorialState.TUT3:
 				((tutorials[3].GetComponent(typeof(Animator)) as Animator)).SetBool("tut",true);
-				if(Timer1(3.5f)){
+				if(TutorialTimer(3.5f)){
 					tutorialState = TutorialState.hTUT3;
 				}
 				break;
@@ -221,7 +221,7 @@ public enum TutorialState{
 				var temp3 = tutorials[3].transform.position;
 				temp3.x = x3;
 				tutorials[3].transform.position = temp3;
-				if(Timer1(1.5f)){
+				if(TutorialTimer(1.5f)){
 					tutorialState = TutorialState.END;
 				}
 				break;
@@ -311,15 +311,15 @@ public enum TutorialState{
 		return false;
 	}
 	
-	public virtual bool Timer1 (float time) {
-		if(timely == 0){
-			timely = time;
+	public virtual bool TutorialTimer (float time) {
+		if(tutorialCountTimer == 0){
+			tutorialCountTimer = time;
 		}
-		else if(timely > 0){
-			timely -= Time.deltaTime;
+		else if(tutorialCountTimer > 0){
+			tutorialCountTimer -= Time.deltaTime;
 		}
 		else{
-			timely = 0;
+			tutorialCountTimer = 0;
 			return true;
 		}
 		return false;

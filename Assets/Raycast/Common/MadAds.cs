@@ -5,7 +5,7 @@ using UnityEngine;
 [Serializable]
 public class MadAds 
 {
-	private System.Object adverting;
+	private System.Object adShown;
 	
 	public MadAds()
 	{
@@ -15,12 +15,12 @@ public class MadAds
 			Advertisement.allowPrecache = true;
 			Advertisement.Initialize("YOUR_GAME_ID", false);
 		}
-		adverting = false;
+		adShown = false;
 	}
 	
 	public virtual void ShowAds()
 	{
-		if(Advertisement.isReady() && !(Boolean)adverting)
+		if(Advertisement.isReady() && !(Boolean)adShown)
 		{
 			ShowOptions opts = new ShowOptions();
 			opts.resultCallback = result => FinishedShowingAds();
@@ -32,6 +32,6 @@ public class MadAds
 	
 	private void FinishedShowingAds()
 	{
-		adverting = true;
+		adShown = true;
 	}
 }

@@ -20,12 +20,12 @@ public class DaltazoAIController : MonoBehaviour
 	private float topBorder;
 	private float botBorder;
 	
-	private Level speedMultiplicator;
+	private Level currLevel;
 	
 	private GameObject leftBorderPrefab;
 	private GameObject rightBorderPrefab;
 	
-	private LevelGenerator currLevel;
+	private LevelGenerator levelGen;
 	
 	public virtual void Awake()
 	{
@@ -37,7 +37,7 @@ public class DaltazoAIController : MonoBehaviour
 		
 		ChangeBehaviour(AIState.MOVING);
 		
-		speed = 60.0f + speedMultiplicator.speed;
+		speed = 60.0f + currLevel.speed;
 		rndState = UnityEngine.Random.Range(0, 2);
 		rndTime = UnityEngine.Random.Range(1.0f, 3.0f);
 		
@@ -55,8 +55,8 @@ public class DaltazoAIController : MonoBehaviour
 		leftBorderPrefab = GameObject.Find("LeftBorder");
 		rightBorderPrefab = GameObject.Find("RightBorder");
 		
-		currLevel = (LevelGenerator)GameObject.Find("LevelGenerator").GetComponent(typeof(LevelGenerator));
-		speedMultiplicator = currLevel.GetCurrentLevel();
+		levelGen = (LevelGenerator)GameObject.Find("LevelGenerator").GetComponent(typeof(LevelGenerator));
+		currLevel = levelGen.GetCurrentLevel();
    	}
 	
 	public virtual void Update ()
@@ -65,7 +65,7 @@ public class DaltazoAIController : MonoBehaviour
 		
 		BeginActivity();
 		
-		ClampCrossHairToScreen();
+		ClampDaltazoToScreen();
 	}
 	
 	public virtual void BeginActivity()
@@ -135,7 +135,7 @@ public class DaltazoAIController : MonoBehaviour
 		transform.Translate(0, axis * Time.deltaTime * speed, 0);
 	}
 	
-	public virtual void ClampCrossHairToScreen()
+	public virtual void ClampDaltazoToScreen()
 	{
 		Vector3 viewPos = Camera.main.WorldToViewportPoint(transform.position);
 		
