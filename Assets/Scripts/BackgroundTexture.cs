@@ -17,6 +17,6 @@ using UnityEngine.UI;
 	
 	public virtual void SetRandomSprite (){
 		var index = Random.Range ( 0, textures.Length );
-		(gameObject.GetComponent(typeof(Image)) as Image).sprite = textures[index] as Sprite;
+		(gameObject.GetComponent(typeof(Image)) as Image).sprite = textures[index];
 	}
 }

@@ -24,8 +24,8 @@ using UnityEngine;
 
 	public virtual void Start (){
 	    
-		cam = (GameObject.FindGameObjectWithTag("MainCamera") as GameObject);
-		gameMng = (GameObject.Find("GameManager").GetComponent(typeof(GameManager)) as GameManager);
+		cam = GameObject.FindGameObjectWithTag("MainCamera");
+		gameMng = GameObject.Find("GameManager").GetComponent(typeof(GameManager)) as GameManager;
 		sensitivity = 7.5f;
 		clicked = 0;
 		
@@ -53,7 +53,7 @@ using UnityEngine;
 		y = Input.gyro.rotationRate.y;
 		
 		MoveLeftRight(y);
-		MoveUpDown(-(x));
+		MoveUpDown(-x);
 		ClampCrossHairToScreen();
 		ShootDaltazoMobile();
 		
@@ -94,8 +94,8 @@ using UnityEngine;
 	public virtual void ShootDaltazoPC (){
 		    
 	    if(Input.GetMouseButtonDown(0)){
-	    	var check111 = clicked+=1;
-	    	if(check111 > 4){
+	    	clicked += 1;
+	    	if(clicked > 4){
 		    	gameMng.ChangeGameState(GameState.END);
 		    }
 			CheckOverLaping();
@@ -117,8 +117,8 @@ using UnityEngine;
 			}
 			else{ //Touch phase must be ended or cancelled.
 				if(tapGestureFailed == false){
-					var check111 = clicked+=1;
-					if(check111 > 3){
+					clicked += 1;
+					if(clicked > 3){
 				    	gameMng.ChangeGameState(GameState.END);
 				    }
 					CheckOverLaping();
@@ -130,7 +130,7 @@ using UnityEngine;
 	}
 	
 	public virtual void CheckOverLaping (){
-		madcons = (GameObject.FindGameObjectsWithTag("daltazo") as GameObject[]);
+		madcons = GameObject.FindGameObjectsWithTag("daltazo");
 		if(madcons.Length == 0){
 			return;
 		}

@@ -95,7 +95,7 @@ public enum TutorialState{
 		
 		pausePopUp = GameObject.Find("PopupPause").GetComponent(typeof(Animator)) as Animator;
 		
-		targetSystem = GameObject.Find("TargetingSystem") as GameObject;
+		targetSystem = GameObject.Find("TargetingSystem");
 			
 		countTimer = 10;
 		timeObj.text = "10";
@@ -176,16 +176,15 @@ public enum TutorialState{
 		switch(tutorialState){
 		
 			case TutorialState.TUT1:
-				((tutorials[1].GetComponent(typeof(Animator)) as Animator)).SetBool("tut",true);
+				(tutorials[1].GetComponent(typeof(Animator)) as Animator).SetBool("tut",true);
 				if(TutorialTimer(2.5f)){
 					tutorialState = TutorialState.hTUT1;
 				}
 				break;
 			
 			case TutorialState.hTUT1:
-				var x1 = tutorials[1].transform.position.x - 0.5f;
 				var temp1 = tutorials[1].transform.position;
-				temp1.x = x1;
+				temp1.x -= 0.5f;
 				tutorials[1].transform.position = temp1;
 				if(TutorialTimer(2.0f)){
 					tutorialState = TutorialState.TUT2;
@@ -193,16 +192,15 @@ public enum TutorialState{
 				break;
 				
 			case TutorialState.TUT2:
-				((tutorials[2].GetComponent(typeof(Animator)) as Animator)).SetBool("tut",true);
+				(tutorials[2].GetComponent(typeof(Animator)) as Animator).SetBool("tut",true);
 				if(TutorialTimer(2.5f)){
 					tutorialState = TutorialState.hTUT2;
 				}
 				break;
 				
 			case TutorialState.hTUT2: 
-				var x2 = tutorials[2].transform.position.x + 0.5f;
 				var temp2 = tutorials[2].transform.position;
-				temp2.x = x2;
+				temp2.x += 0.5f;
 				tutorials[2].transform.position = temp2;
 				if(TutorialTimer(2.0f)){
 					tutorialState = TutorialState.TUT3;
@@ -210,16 +208,15 @@ public enum TutorialState{
 				break;
 				
 			case TutorialState.TUT3:
-				((tutorials[3].GetComponent(typeof(Animator)) as Animator)).SetBool("tut",true);
+				(tutorials[3].GetComponent(typeof(Animator)) as Animator).SetBool("tut",true);
 				if(TutorialTimer(3.5f)){
 					tutorialState = TutorialState.hTUT3;
 				}
 				break;
 				
 			case TutorialState.hTUT3:
-				var x3 = tutorials[3].transform.position.x - 0.5f;
 				var temp3 = tutorials[3].transform.position;
-				temp3.x = x3;
+				temp3.x -= 0.5f;
 				tutorials[3].transform.position = temp3;
 				if(TutorialTimer(1.5f)){
 					tutorialState = TutorialState.END;

@@ -5,7 +5,7 @@ using UnityEngine;
 [Serializable]
 public class MadAds 
 {
-	private System.Object adShown;
+	private bool adShown;
 	
 	public MadAds()
 	{
@@ -20,7 +20,7 @@ public class MadAds
 	
 	public virtual void ShowAds()
 	{
-		if(Advertisement.isReady() && !(Boolean)adShown)
+		if(Advertisement.isReady() && !adShown)
 		{
 			ShowOptions opts = new ShowOptions();
 			opts.resultCallback = result => FinishedShowingAds();

@@ -35,8 +35,8 @@ using UnityEngine.UI;
 		maxLevel = levelGenerator.GetMaxLevel();
 		currentLevel = levelGenerator.CreateLevel(1);
 		
-		backButton = GameObject.Find("BackButton") as GameObject;
-		nextButton = GameObject.Find("NextButton") as GameObject;
+		backButton = GameObject.Find("BackButton");
+		nextButton = GameObject.Find("NextButton");
 		
 		UpdateView();		
 		SoundManager.PlayLoopSound(sounds[1],GetComponent<AudioSource>());
