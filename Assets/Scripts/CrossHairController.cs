@@ -111,7 +111,7 @@ using UnityEngine;
 			else if(touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary){
 				movement += touch.deltaPosition;
 				
-				if(movement.magnitude <= tapMaxMovement == false){
+				if(movement.magnitude > tapMaxMovement){
 					tapGestureFailed = true;
 				}
 			}

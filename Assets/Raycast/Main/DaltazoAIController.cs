@@ -144,10 +144,10 @@ public class DaltazoAIController : MonoBehaviour
 		
 		transform.position = Camera.main.ViewportToWorldPoint(viewPos);
 		
-		if(!(transform.position.x > leftBorderPrefab.transform.position.x))	
+		if(transform.position.x <= leftBorderPrefab.transform.position.x)	
 			moveState = MoveState.RIGHT;
 		
-		else if(!(transform.position.x < rightBorderPrefab.transform.position.x))
+		else if(transform.position.x >= rightBorderPrefab.transform.position.x)
 			moveState = MoveState.LEFT;
 	}
 	

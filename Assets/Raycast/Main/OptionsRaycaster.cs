@@ -34,7 +34,7 @@ public class OptionsRaycaster : MonoBehaviour
 	{
 		Settings.SetSoundState(nr);
 		
-		if(nr == 2)
+		if(nr == (int)Settings.Sound.OFF)
 		{
 			AudioSource[] allAudioSource = (AudioSource[])GameObject.FindObjectsOfType(typeof(AudioSource));
 			SoundManager.StopAllSounds(allAudioSource);
