@@ -27,21 +27,21 @@ using UnityEngine;
 	public virtual Level CreateLevel (int _level) {
 		
 		float speed = speedPass * _level;
-		int rez;
+		int nMadcons;
 		
 		if(_level % daltazoPass != 0){
-			rez = _level / daltazoPass + 1;
+			nMadcons = _level / daltazoPass + 1;
 		}
 		else{
-			rez = _level / daltazoPass; 
+			nMadcons = _level / daltazoPass; 
 		}
 		
 		if(_level > 39 ){
-			rez = 4;
+			nMadcons = 4;
 			speed = speedPass * _level;
 		} 
 		
-		Level level = new Level(_level,speed,rez);
+		Level level = new Level(_level,speed,nMadcons);
 		
 		int oldLevel = maxLevel;
 		maxLevel = maxLevel > _level ? maxLevel : _level;
